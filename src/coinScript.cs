@@ -1,0 +1,42 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// A spinning pickup that adds one coin, plays its effect and removes itself when the particles
+/// stop.
+/// </summary>
+public class coinScript : MonoBehaviour {
+    public AudioClip soundPickup;
+    AudioSource audioSource;
+    public ParticleSystem particleEfect;
+
+	// Use this for initialization
+	void Start () {
+        audioSource = GetComponent<AudioSource>();
+        particleEfect = GetComponent<ParticleSystem>();
+	}
+	
+	void FixedUpdate () {
+        transform.Rotate(0,Time.deltaTime * 100, 0, Space.World);
+	}
+
+    private void OnTriggerEnter(Collider other) {
+        if(other.tag == "Player") {
+            particleEfect.Play();
+            audioSource.PlayOneShot(soundPickup);
+            other.GetComponent<bikeForwardV2>().totalCoins += 1;
+            // Only the mesh is hidden so the sound and particles can finish before the object is
+            // destroyed.
+            GetComponent<MeshRenderer>().enabled = false;
+            StartCoroutine(ParticlePlay());
+            StartCoroutine(other.GetComponent<bikeForwardV2>().CointCounter());
+            Taptic.Light();
+        }
+    }
+
+    IEnumerator ParticlePlay() {
+        yield return new WaitWhile(()=>particleEfect.isEmitting);
+        Destroy(this.gameObject);
+    }
+}
