@@ -1,0 +1,121 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The game's start: does Unity's part on the stand-in engine, running the player loop and turning
+/// typed lines into a finger on the screen and button clicks, then prints the screen.
+/// </summary>
+public static class Host {
+
+    public static void Main(string[] args) {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        Start(args.Length > 0 ? int.Parse(args[0]) : 2);
+        Print();
+        for (string line; (line = Console.ReadLine()) != null;) {
+            Console.WriteLine("> " + line);
+            if (!Run(line)) {
+                Console.WriteLine("  unknown: " + line);
+            }
+            Print();
+        }
+    }
+
+    static int scenesBuilt;
+
+    // A new scene shows from the frame after its load.
+    public static void Start(int buildIndex) {
+        SceneManager.sceneBuilder = index => {
+            scenesBuilt++;
+            Scenes.Build(index);
+        };
+        SceneManager.LoadScene(buildIndex);
+        Engine.Frame(0);
+        Engine.Frame(Engine.fixedDeltaTime);
+    }
+
+    /// <summary>
+    /// touch X, drag X (a share of the screen's width), release, wait S, click NAME [N]; each
+    /// takes one frame, a click in its Update as Unity's buttons. False for a command or name it
+    /// doesn't know.
+    /// </summary>
+    public static bool Run(string line) {
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        float number = 0;
+        if (words.Length == 0 || words.Length > 1 && words[0] != "click" && !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number)) {
+            return false;
+        }
+        Vector2 point = new Vector2(number * Screen.width, Screen.height / 2f);
+        switch (words[0] + words.Length) {
+            case "touch2":
+                Input.Finger(point, TouchPhase.Began);
+                break;
+            case "drag2":
+                Input.Finger(point, TouchPhase.Moved);
+                break;
+            case "release1":
+                if (Input.touchCount > 0) {
+                    Input.Finger(Input.GetTouch(0).position, TouchPhase.Ended);
+                }
+                break;
+            case "wait2":
+                for (int frames = Mathf.RoundToInt(number / Engine.fixedDeltaTime); frames > 1; frames--) {
+                    Engine.Frame(Engine.fixedDeltaTime);
+                }
+                break;
+            case "click2":
+            case "click3":
+                bool found = false;
+                int built = scenesBuilt;
+                Engine.Frame(Engine.fixedDeltaTime, () => found = Click(words[1], words.Skip(2).Select(w => int.TryParse(w, out int n) ? n : (object)w).ToArray()));
+                if (scenesBuilt > built) {
+                    Engine.Frame(Engine.fixedDeltaTime);
+                }
+                return found;
+            default:
+                return false;
+        }
+        Engine.Frame(Engine.fixedDeltaTime);
+        return true;
+    }
+
+    // As Unity's Button does: the public method on the first active script of the scene that has
+    // it; else a static one of the game's, such as saveSystem.DeleteInformation.
+    static bool Click(string name, object[] args) {
+        Type[] types = args.Select(a => a.GetType()).ToArray();
+        foreach (MonoBehaviour script in Engine.Objects.SelectMany(o => o.GetComponents<MonoBehaviour>()).Where(s => s.enabled)) {
+            MethodInfo method = script.GetType().GetMethod(name, types);
+            if (method != null) {
+                method.Invoke(script, args);
+                return true;
+            }
+        }
+        MethodInfo shared = typeof(saveSystem).Assembly.GetTypes().Select(t => t.GetMethod(name, BindingFlags.Public | BindingFlags.Static, types)).FirstOrDefault(m => m != null);
+        shared?.Invoke(null, args);
+        return shared != null;
+    }
+
+    // Each active Text by its object's name, the bars, and the player's speed and position.
+    public static void Print() {
+        foreach (GameObject shown in Engine.Objects.ToList()) {
+            Text text = shown.GetComponent<Text>();
+            if (text != null) {
+                Console.WriteLine($"  {shown.name}: {text.text}" + (text.color.a < 1 ? $" (alpha {text.color.a:0.0})" : ""));
+            }
+            if (shown.GetComponent<Slider>() != null) {
+                Console.WriteLine($"  {shown.name}: slider {shown.GetComponent<Slider>().value:0.00}");
+            }
+            if (shown.GetComponent<Image>() != null) {
+                Console.WriteLine($"  {shown.name}: image {shown.GetComponent<Image>().fillAmount:0.00}");
+            }
+        }
+        GameObject player = GameObject.Find("Player");
+        if (player != null) {
+            Console.WriteLine($"  Player: speed {player.GetComponent<bikeForwardV2>().speed:0.0} at {player.transform.position}, time x{Time.timeScale}");
+        }
+    }
+}
