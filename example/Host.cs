@@ -39,45 +39,40 @@ public static class Host {
     }
 
     /// <summary>
-    /// touch X, drag X (a share of the screen's width), release, wait S, click NAME [N]; each
-    /// takes one frame, a click in its Update as Unity's buttons. False for a command or name it
-    /// doesn't know.
+    /// touch X, drag X (a share of the screen's width), release, wait S, click NAME [N]. All but
+    /// wait take one frame, a click in its Update as Unity's buttons do. False for a command or
+    /// name it doesn't know.
     /// </summary>
     public static bool Run(string line) {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        float number = 0;
-        if (words.Length == 0 || words.Length > 1 && words[0] != "click" && !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out number)) {
+        if (words.Length is 2 or 3 && words[0] == "click") {
+            bool found = false;
+            int built = scenesBuilt;
+            object[] args = words.Skip(2).Select(w => int.TryParse(w, out int n) ? n : (object)w).ToArray();
+            Engine.Frame(Engine.fixedDeltaTime, () => found = Click(words[1], args));
+            if (scenesBuilt > built) {
+                Engine.Frame(Engine.fixedDeltaTime);
+            }
+            return found;
+        }
+        if (words.Length == 1 && words[0] == "release") {
+            if (Input.touchCount > 0) {
+                Input.Finger(Input.GetTouch(0).position, TouchPhase.Ended);
+            }
+        }
+        else if (words.Length != 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float number)) {
             return false;
         }
-        Vector2 point = new Vector2(number * Screen.width, Screen.height / 2f);
-        switch (words[0] + words.Length) {
-            case "touch2":
-                Input.Finger(point, TouchPhase.Began);
-                break;
-            case "drag2":
-                Input.Finger(point, TouchPhase.Moved);
-                break;
-            case "release1":
-                if (Input.touchCount > 0) {
-                    Input.Finger(Input.GetTouch(0).position, TouchPhase.Ended);
-                }
-                break;
-            case "wait2":
-                for (int frames = Mathf.RoundToInt(number / Engine.fixedDeltaTime); frames > 1; frames--) {
-                    Engine.Frame(Engine.fixedDeltaTime);
-                }
-                break;
-            case "click2":
-            case "click3":
-                bool found = false;
-                int built = scenesBuilt;
-                Engine.Frame(Engine.fixedDeltaTime, () => found = Click(words[1], words.Skip(2).Select(w => int.TryParse(w, out int n) ? n : (object)w).ToArray()));
-                if (scenesBuilt > built) {
-                    Engine.Frame(Engine.fixedDeltaTime);
-                }
-                return found;
-            default:
-                return false;
+        else if (words[0] == "touch" || words[0] == "drag") {
+            Input.Finger(new Vector2(number * Screen.width, Screen.height / 2f), words[0] == "touch" ? TouchPhase.Began : TouchPhase.Moved);
+        }
+        else if (words[0] == "wait") {
+            for (int frames = Mathf.RoundToInt(number / Engine.fixedDeltaTime); frames > 1; frames--) {
+                Engine.Frame(Engine.fixedDeltaTime);
+            }
+        }
+        else {
+            return false;
         }
         Engine.Frame(Engine.fixedDeltaTime);
         return true;
