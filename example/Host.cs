@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -94,7 +95,7 @@ public static class Host {
         return shared != null;
     }
 
-    // Each active Text by its object's name, the bars, and the player's speed and position.
+    // Each active Text by its object's name, the bars, and the player's speed, position and trails.
     public static void Print() {
         foreach (GameObject shown in Engine.Objects.ToList()) {
             Text text = shown.GetComponent<Text>();
@@ -110,7 +111,9 @@ public static class Host {
         }
         GameObject player = GameObject.Find("Player");
         if (player != null) {
-            Console.WriteLine($"  Player: speed {player.GetComponent<bikeForwardV2>().speed:0.0} at {player.transform.position}, time x{Time.timeScale}");
+            IEnumerable<string> trails = Engine.Objects.Where(o => o.GetComponent<TrailRenderer>()?.emitting == true).Select(o => o.name);
+            Console.WriteLine($"  Player: speed {player.GetComponent<bikeForwardV2>().speed:0.0} at {player.transform.position}, time x{Time.timeScale}"
+                + (windTrails.canPlay ? ", wind trails on" : "") + (trails.Any() ? ", trails shown: " + string.Join(" ", trails) : ""));
         }
     }
 }
