@@ -18,12 +18,12 @@ namespace UnityEngine {
 
     public class ParticleSystem : Component {
         // One burst's life in game seconds.
-        public float duration = 1;
+        const float life = 1;
         float playedAt = float.NegativeInfinity;
 
         public void Play() => playedAt = Time.time;
         public void Stop() => playedAt = float.NegativeInfinity;
-        public bool isEmitting => Time.time < playedAt + duration;
+        public bool isEmitting => Time.time < playedAt + life;
     }
 
     public class AudioClip : Object {
