@@ -60,6 +60,7 @@ public class bikeForwardV2 : MonoBehaviour {
     public ragdollEffect ragdoll;
     private float naturalFlip = 20;
     private bool crashed;
+    private bool slowMotion;
     //Cheat
     public bool foreverBoost;
 
@@ -285,9 +286,9 @@ public class bikeForwardV2 : MonoBehaviour {
         }
 
 
-        if (crashed == true) {
-            // Repeats every step while crashed, so a fresh TimeStop coroutine starts each step;
-            // each one nearly freezes time 3 s later.
+        if (crashed == true && slowMotion == false) {
+            // Once per crash, so ResetTime is not undone: TimeStop nearly freezes time 3 s later.
+            slowMotion = true;
             Physics.gravity = new Vector3(0, -20, 0);
             Time.timeScale = .5f;
             StartCoroutine(TimeStop());

@@ -26,9 +26,10 @@ public class coinScript : MonoBehaviour {
             particleEfect.Play();
             audioSource.PlayOneShot(soundPickup);
             other.GetComponent<bikeForwardV2>().totalCoins += 1;
-            // Only the mesh is hidden so the sound and particles can finish before the object is
-            // destroyed.
+            // The mesh is hidden and the trigger turned off so the sound and particles can finish
+            // before the object is destroyed, without a second pickup.
             GetComponent<MeshRenderer>().enabled = false;
+            GetComponent<Collider>().enabled = false;
             StartCoroutine(ParticlePlay());
             StartCoroutine(other.GetComponent<bikeForwardV2>().CointCounter());
             Taptic.Light();

@@ -33,7 +33,7 @@ public class progress_bar2 : MonoBehaviour {
         value = (currentDistance / startPoint);
         progressBar.value = 1 - value;
 
-        if (currentDistance <= 0) {
+        if (cyclist.position.z >= finishLine.position.z) {
             bikeForwardV2.canMove = false;
         }
 	}

@@ -37,6 +37,7 @@ namespace UnityEngine {
 
     public class Collider : Component {
         public bool isTrigger;
+        public bool enabled = true;
     }
 
     // Axis aligned: the object's rotation is not applied.
@@ -58,7 +59,7 @@ namespace UnityEngine {
         static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
 
         internal static void Step(float dt) {
-            List<BoxCollider> boxes = Engine.Objects.SelectMany(o => o.components.OfType<BoxCollider>()).ToList();
+            List<BoxCollider> boxes = Engine.Objects.SelectMany(o => o.components.OfType<BoxCollider>()).Where(b => b.enabled).ToList();
             List<BoxCollider> ground = boxes.Where(b => !b.isTrigger && b.GetComponent<Rigidbody>() == null).ToList();
             foreach (Rigidbody body in Engine.Objects.SelectMany(o => o.components.OfType<Rigidbody>()).ToList()) {
                 body.Step(dt, ground);

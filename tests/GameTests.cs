@@ -138,7 +138,7 @@ public class GameTests : IDisposable {
         Assert.Equal(0.5f, Time.timeScale);
         Play("wait 6.1");
         Assert.Equal(0.0001f, Time.timeScale);
-        Play("click ResetTime");
+        Play("click ResetTime", "wait 0.1");
         Assert.Equal(1, Time.timeScale);
     }
 
@@ -213,6 +213,13 @@ public class GameTests : IDisposable {
         Play("wait 5");
         Assert.False(bikeForwardV2.canMove);
         Assert.Equal(0, Bike.speed);
+
+        // The slider alone stops the player too.
+        StartRace();
+        Find("progressBar").GetComponent<levelMover>().enabled = false;
+        MoveTo("Player", 0, 310);
+        Play("wait 0.5");
+        Assert.False(bikeForwardV2.canMove);
     }
 
     [Fact]
