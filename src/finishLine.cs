@@ -124,8 +124,6 @@ public class finishLine : MonoBehaviour {
 
     public void GameRestart(){
         Time.timeScale = 1;
-        int temp = SceneManager.GetActiveScene().buildIndex;
-        
         SceneManager.LoadScene(1);
     }
 

@@ -36,8 +36,6 @@ public class lookCamera : MonoBehaviour {
             speed += speed * Time.deltaTime;
         }
 
-        float temp = Vector3.Distance(transform.position, cyclist.position);
-
         // Respawn ends once the camera is at least 8 units behind the cyclist on z.
         if (respawn && Mathf.RoundToInt(transform.position.z) <= Mathf.RoundToInt(cyclist.position.z - 8)) {
             respawn = false;
