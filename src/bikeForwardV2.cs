@@ -323,7 +323,6 @@ public class bikeForwardV2 : MonoBehaviour {
             {
                 Taptic.Medium();
             }
-            ;
             int bounceBack = 4000;
             var dir = this.transform.position - other.transform.position;
             dir.Normalize();

@@ -13,9 +13,9 @@ public class faceTheCamera : MonoBehaviour {
         dist = Vector3.Distance(transform.position, Camera.main.transform.position);
 
         if(dist < 50 && GetComponent<Text>().color.a <= 1) {
-            GetComponent<Text>().color += new Color(0, 0, 0, 0.1f); ;
+            GetComponent<Text>().color += new Color(0, 0, 0, 0.1f);
         }else if(dist > 50 && GetComponent<Text>().color.a >= 0) {
-            GetComponent<Text>().color -= new Color(0, 0, 0, 0.1f); ;
+            GetComponent<Text>().color -= new Color(0, 0, 0, 0.1f);
         }
 
         // The alpha steps by 0.1 can go past 0 or 1, so it is clamped back into range.

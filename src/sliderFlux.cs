@@ -1,5 +1,3 @@
-#pragma warning disable 1
-
 using UnityEngine;
 using UnityEngine.UI;
 
