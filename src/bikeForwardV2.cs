@@ -109,10 +109,10 @@ public class bikeForwardV2 : MonoBehaviour {
                         //SpecialEffect for coin
                         coinSystem.Play();
 
-                        // Each counted flip adds 10 coins; CointCounter then ticks the shown
+                        // Each counted flip adds 10 coins; CoinCounter then ticks the shown
                         // number up one per 0.1 s.
                         totalCoins += 10;
-                        StartCoroutine(CointCounter());
+                        StartCoroutine(CoinCounter());
                         Taptic.Light();
 
                         if (flipcount >1) {
@@ -392,7 +392,7 @@ public class bikeForwardV2 : MonoBehaviour {
     /// Never ends; each call starts another loop, so the counter climbs faster after several
     /// pickups, but never past totalCoins.
     /// </summary>
-    public IEnumerator CointCounter() {
+    public IEnumerator CoinCounter() {
 
         while (true) {
             if (coinsCollected < totalCoins) {

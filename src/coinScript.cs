@@ -9,12 +9,12 @@ using UnityEngine;
 public class coinScript : MonoBehaviour {
     public AudioClip soundPickup;
     AudioSource audioSource;
-    public ParticleSystem particleEfect;
+    public ParticleSystem particleEffect;
 
 	// Use this for initialization
 	void Start () {
         audioSource = GetComponent<AudioSource>();
-        particleEfect = GetComponent<ParticleSystem>();
+        particleEffect = GetComponent<ParticleSystem>();
 	}
 	
 	void FixedUpdate () {
@@ -23,7 +23,7 @@ public class coinScript : MonoBehaviour {
 
     private void OnTriggerEnter(Collider other) {
         if(other.tag == "Player") {
-            particleEfect.Play();
+            particleEffect.Play();
             audioSource.PlayOneShot(soundPickup);
             other.GetComponent<bikeForwardV2>().totalCoins += 1;
             // The mesh is hidden and the trigger turned off so the sound and particles can finish
@@ -31,13 +31,13 @@ public class coinScript : MonoBehaviour {
             GetComponent<MeshRenderer>().enabled = false;
             GetComponent<Collider>().enabled = false;
             StartCoroutine(ParticlePlay());
-            StartCoroutine(other.GetComponent<bikeForwardV2>().CointCounter());
+            StartCoroutine(other.GetComponent<bikeForwardV2>().CoinCounter());
             Taptic.Light();
         }
     }
 
     IEnumerator ParticlePlay() {
-        yield return new WaitWhile(()=>particleEfect.isEmitting);
+        yield return new WaitWhile(()=>particleEffect.isEmitting);
         Destroy(this.gameObject);
     }
 }
